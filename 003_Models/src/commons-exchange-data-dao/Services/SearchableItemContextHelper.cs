@@ -28,7 +28,7 @@ namespace It.Garvanex.Ckube.Data.Exchange.Dao.Services
         {
             SearchableItem result = null;
 
-            if (item.ResourceIdType == it.garvanex.data.exchange.commons.ResourceIdType.ResourceId)
+            if (item.ResourceIdType == it.garvanex.data.exchange.commons.ResourceIdType.MODULE)
             {
                 _logger.LogInformation("get from module");
 
@@ -55,7 +55,7 @@ namespace It.Garvanex.Ckube.Data.Exchange.Dao.Services
                 result = await _db.SearchableItems
                     .Where(si =>
                         si.ResourceUnique.ResourceId == item.ResourceId &&
-                        si.ResourceUnique.Sorgente == (int)src &&
+                        (int)si.ResourceUnique.Sorgente == (int)src &&
                         si.ContentType == item.ContentType &&
                         si.ModuleItemId == item.ModuleItemId &&
                         si.ModuleType == item.ModuleType
@@ -70,7 +70,7 @@ namespace It.Garvanex.Ckube.Data.Exchange.Dao.Services
             this._logger.LogInformation("get unsynced items");
 
             return await _db.SearchableItems.Include(si => si.ResourceUnique)
-                .Where(si => si.SyncStatus != it.garvanex.data.exchange.commons.SyncStatus.Done)
+                .Where(si => si.SyncStatus != it.garvanex.data.exchange.commons.SyncStatus.SYNCED)
                 .OrderBy(si => si.ResourceUniqueId)
                 .ToListAsync();
         }
@@ -80,7 +80,7 @@ namespace It.Garvanex.Ckube.Data.Exchange.Dao.Services
             _logger.LogInformation($"is an add");
 
             ResourceUnique ru = null;
-            if (item.ResourceIdType == it.garvanex.data.exchange.commons.ResourceIdType.ResourceId)
+            if (item.ResourceIdType == it.garvanex.data.exchange.commons.ResourceIdType.MODULE)
             {
 
                 _logger.LogInformation($"get resource from module");
@@ -95,7 +95,7 @@ namespace It.Garvanex.Ckube.Data.Exchange.Dao.Services
             {
                 var src = item.ResourceIdType;
                 _logger.LogInformation($"get resource from unique");
-                ru = await _db.ResourceUniques.Where(ri => ri.ResourceId == item.ResourceId && ri.Sorgente == (int)src)
+                ru = await _db.ResourceUniques.Where(ri => ri.ResourceId == item.ResourceId && (int)ri.Sorgente == (int)src)
                                          .AsNoTracking()
                                          .SingleOrDefaultAsync();
             }
@@ -111,7 +111,7 @@ namespace It.Garvanex.Ckube.Data.Exchange.Dao.Services
             newItem = Compile(newItem, item);
 
             newItem.ResourceUniqueId = ru.Id;
-            newItem.SyncStatus = it.garvanex.data.exchange.commons.SyncStatus.ToDo;
+            newItem.SyncStatus = it.garvanex.data.exchange.commons.SyncStatus.ADDED;
             _db.SearchableItems.Add(newItem);
 
             await _db.SaveChangesAsync();
@@ -125,7 +125,7 @@ namespace It.Garvanex.Ckube.Data.Exchange.Dao.Services
 
             dbitem = Compile(dbitem, item);
 
-            dbitem.SyncStatus = it.garvanex.data.exchange.commons.SyncStatus.Update;
+            dbitem.SyncStatus = it.garvanex.data.exchange.commons.SyncStatus.UPDATED;
 
             _db.Entry(dbitem).State = EntityState.Modified;
 
@@ -140,7 +140,7 @@ namespace It.Garvanex.Ckube.Data.Exchange.Dao.Services
 
             dbitem = Compile(dbitem, item);
 
-            dbitem.SyncStatus = it.garvanex.data.exchange.commons.SyncStatus.Delete;
+            dbitem.SyncStatus = it.garvanex.data.exchange.commons.SyncStatus.DELETED;
             _db.Entry(dbitem).State = EntityState.Modified;
 
             await _db.SaveChangesAsync();
@@ -152,7 +152,7 @@ namespace It.Garvanex.Ckube.Data.Exchange.Dao.Services
         {
             _logger.LogInformation($"sync no commit");
 
-            dbitem.SyncStatus = it.garvanex.data.exchange.commons.SyncStatus.Done;
+            dbitem.SyncStatus = it.garvanex.data.exchange.commons.SyncStatus.SYNCED;
             this._db.Entry(dbitem).State = EntityState.Modified;
         }
 
