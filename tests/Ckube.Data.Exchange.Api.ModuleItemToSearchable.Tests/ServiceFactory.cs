@@ -1,3 +1,4 @@
+using System.Net.Http.Headers;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
 
@@ -12,6 +13,25 @@ namespace It.Garvanex.Ckube.Data.Exchange.Api.ModuleItemToSearchable.Tests
         {
             builder.UseSetting("ConnectionStrings:ExchangeData",
                 "Host=localhost;Database=exchange_data_test;Username=exchange;Password=exchange");
+        }
+
+        public Task<HttpResponseMessage> LoginAsync(HttpClient client, string domain, string clientSecret)
+        {
+            return client.PostAsync("/api/authentication", new FormUrlEncodedContent(new Dictionary<string, string>
+            {
+                ["clientId"] = domain, ["clientSecret"] = clientSecret, ["domain"] = domain
+            }));
+        }
+
+        /// <summary>
+        /// A client logged in as the module of the domain, with its credentials in authentication.jwt.json
+        /// </summary>
+        public async Task<HttpClient> CreateModuleClientAsync(string domain)
+        {
+            var client = CreateClient();
+            var login = await LoginAsync(client, domain, domain + "-client-secret");
+            client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", await login.Content.ReadAsStringAsync());
+            return client;
         }
     }
 }
