@@ -1,6 +1,11 @@
 using System.Net.Http.Headers;
+using it.garvanex.core.commons.ckube;
+using it.garvanex.data.exchange.commons;
+using It.Garvanex.Ckube.Data.Exchange.Dao;
+using It.Garvanex.Ckube.Data.Exchange.Dao.Models;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.Extensions.DependencyInjection;
 
 namespace It.Garvanex.Ckube.Data.Exchange.Api.ModuleItemToSearchable.Tests
 {
@@ -32,6 +37,27 @@ namespace It.Garvanex.Ckube.Data.Exchange.Api.ModuleItemToSearchable.Tests
             var login = await LoginAsync(client, domain, domain + "-client-secret");
             client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", await login.Content.ReadAsStringAsync());
             return client;
+        }
+
+        /// <summary>
+        /// A new resource of the source, known to the module under a ResourceModuleId of its own, as other systems insert them
+        /// </summary>
+        public async Task<ResourceUnique> AddResourceAsync(SorgenteUtenteCkube sorgente, ModuleType moduleType)
+        {
+            var resource = new ResourceUnique
+            {
+                ResourceId = Random.Shared.NextInt64(1, 999_999_999_999),
+                Sorgente = sorgente,
+                ResourceModules = new List<ResourceModule>
+                {
+                    new ResourceModule { ResourceModuleId = Random.Shared.NextInt64(1, 999_999_999_999), ModuleType = moduleType }
+                }
+            };
+            using var scope = Services.CreateScope();
+            var db = scope.ServiceProvider.GetRequiredService<ExchangeDataContext>();
+            db.ResourceUniques.Add(resource);
+            await db.SaveChangesAsync();
+            return resource;
         }
     }
 }

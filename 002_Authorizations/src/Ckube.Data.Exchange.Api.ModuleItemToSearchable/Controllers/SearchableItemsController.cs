@@ -1,0 +1,61 @@
+using it.garvanex.data.exchange.commons.Beans;
+using It.Garvanex.Ckube.Data.Exchange.Api.ModuleItemToSearchable.Authorizations;
+using It.Garvanex.Ckube.Data.Exchange.Dao.Services;
+using Microsoft.AspNetCore.Authorization;
+using Microsoft.AspNetCore.Mvc;
+
+namespace It.Garvanex.Ckube.Data.Exchange.Api.ModuleItemToSearchable.Controllers
+{
+    [ApiController]
+    [Route("api/searchableitems")]
+    public class SearchableItemsController : ControllerBase
+    {
+        private readonly SearchableItemContextHelper _helper;
+        private readonly IAuthorizationService _authorizationService;
+        private readonly ILogger _logger;
+
+        public SearchableItemsController(SearchableItemContextHelper helper,
+            IAuthorizationService authorizationService,
+            ILogger<SearchableItemsController> logger)
+        {
+            _helper = helper;
+            _authorizationService = authorizationService;
+            _logger = logger;
+        }
+
+        /// <summary>
+        /// A module's item becomes a searchable item: added, updated or deleted
+        /// </summary>
+        [HttpPost]
+        public async Task<IActionResult> Push(ItemSearchable item)
+        {
+            _logger.LogInformation($"received {item.GetProperties()}");
+
+            var authorization = await _authorizationService.AuthorizeAsync(User, item, new SameModuleItemAndHostRequirement());
+            if (!authorization.Succeeded)
+            {
+                return Forbid();
+            }
+
+            var dbitem = await _helper.GetByModuleIdentiifer(item);
+            if (dbitem == null)
+            {
+                dbitem = await _helper.Add(item);
+                if (dbitem == null)
+                {
+                    return NotFound();
+                }
+            }
+            else if (item.Deleted != null)
+            {
+                dbitem = await _helper.Delete(dbitem, item);
+            }
+            else
+            {
+                dbitem = await _helper.Update(dbitem, item);
+            }
+
+            return Ok(dbitem);
+        }
+    }
+}
