@@ -22,7 +22,7 @@ namespace It.Garvanex.Ckube.Data.Exchange.Api.ModuleItemToSearchable.Tests
         {
             var client = await _factory.CreateModuleClientAsync("at3");
 
-            Assert.NotEqual(HttpStatusCode.Unauthorized, (await client.GetAsync(Unsynced)).StatusCode);
+            Assert.Equal(HttpStatusCode.OK, (await client.GetAsync(Unsynced)).StatusCode);
         }
 
         [Fact]

@@ -60,6 +60,29 @@ namespace It.Garvanex.Ckube.Data.Exchange.Api.ModuleItemToSearchable.Tests
         }
 
         [Fact]
+        public async Task UnsyncedListsPendingItemsByResourceUntilMarkedSynced()
+        {
+            var client = await _factory.CreateModuleClientAsync("at3");
+            var first = await _factory.AddResourceAsync(SorgenteUtenteCkube.GARVANEX, ModuleType.AT3);
+            var second = await _factory.AddResourceAsync(SorgenteUtenteCkube.GARVANEX, ModuleType.AT3);
+            var secondItem = Item(ResourceIdType.GARVANEX, second.ResourceId);
+            await client.PostAsJsonAsync("/api/searchableitems", secondItem);
+            await client.PostAsJsonAsync("/api/searchableitems", secondItem);
+            await client.PostAsJsonAsync("/api/searchableitems", Item(ResourceIdType.GARVANEX, first.ResourceId));
+
+            async Task<List<SearchableItem>> Unsynced() =>
+                (await client.GetFromJsonAsync<List<SearchableItem>>("/api/searchableitems/unsynced"))
+                    .Where(si => si.ResourceUniqueId == first.Id || si.ResourceUniqueId == second.Id).ToList();
+
+            var unsynced = await Unsynced();
+            Assert.Equal(new[] { (first.ResourceId, SyncStatus.ADDED), (second.ResourceId, SyncStatus.UPDATED) },
+                unsynced.Select(si => (si.ResourceUnique.ResourceId, si.SyncStatus)));
+
+            await client.PostAsJsonAsync("/api/searchableitems/synced", new[] { unsynced[0].Id });
+            Assert.Equal(second.Id, Assert.Single(await Unsynced()).ResourceUniqueId);
+        }
+
+        [Fact]
         public async Task UnknownResourceGets404AndOtherModuleGets403()
         {
             var client = await _factory.CreateModuleClientAsync("at3");

@@ -1,5 +1,6 @@
 using it.garvanex.data.exchange.commons.Beans;
 using It.Garvanex.Ckube.Data.Exchange.Api.ModuleItemToSearchable.Authorizations;
+using It.Garvanex.Ckube.Data.Exchange.Dao.Models;
 using It.Garvanex.Ckube.Data.Exchange.Dao.Services;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
@@ -56,6 +57,32 @@ namespace It.Garvanex.Ckube.Data.Exchange.Api.ModuleItemToSearchable.Controllers
             }
 
             return Ok(dbitem);
+        }
+
+        /// <summary>
+        /// The items not yet synced, ordered by resource
+        /// </summary>
+        [HttpGet("unsynced")]
+        public async Task<List<SearchableItem>> Unsynced()
+        {
+            return await _helper.ListUnsyncedItemOrderedByResource();
+        }
+
+        /// <summary>
+        /// Mark synced the items of the ids that are still unsynced, in one commit
+        /// </summary>
+        [HttpPost("synced")]
+        public async Task<IActionResult> Synced(decimal[] ids)
+        {
+            var unsynced = await _helper.ListUnsyncedItemOrderedByResource();
+            foreach (var dbitem in unsynced.Where(si => ids.Contains(si.Id)))
+            {
+                _helper.MarkSyncedNoCommit(dbitem);
+            }
+
+            await _helper.SaveChangesAsync();
+
+            return Ok();
         }
     }
 }
