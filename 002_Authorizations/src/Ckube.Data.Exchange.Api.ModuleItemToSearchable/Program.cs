@@ -1,8 +1,8 @@
+using System.Text;
 using It.Garvanex.Ckube.Data.Exchange.Api.ModuleItemToSearchable.Authorizations;
 using It.Garvanex.Ckube.Data.Exchange.Dao;
 using It.Garvanex.Ckube.Data.Exchange.Dao.Services;
 using It.Garvanex.Commons.Authentication.Services;
-using System.Text;
 using Microsoft.AspNetCore.Authentication.JwtBearer;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.EntityFrameworkCore;
