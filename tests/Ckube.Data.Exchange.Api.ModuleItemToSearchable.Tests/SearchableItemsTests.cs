@@ -42,7 +42,7 @@ namespace It.Garvanex.Ckube.Data.Exchange.Api.ModuleItemToSearchable.Tests
         public async Task PushAddsUpdatesAndDeletes(ResourceIdType type)
         {
             var client = await _factory.CreateModuleClientAsync("at3");
-            var resource = await _factory.AddResourceAsync(SorgenteUtenteCkube.VOLI, ModuleType.AT3);
+            var resource = await _factory.AddResourceAsync(SorgenteUtenteCkube.VOLI);
             var item = Item(type, type == ResourceIdType.MODULE ? resource.ResourceModules.Single().ResourceModuleId : resource.ResourceId);
 
             Assert.Equal(HttpStatusCode.OK, (await client.PostAsJsonAsync("/api/searchableitems", item)).StatusCode);
@@ -63,8 +63,8 @@ namespace It.Garvanex.Ckube.Data.Exchange.Api.ModuleItemToSearchable.Tests
         public async Task UnsyncedListsPendingItemsByResourceUntilMarkedSynced()
         {
             var client = await _factory.CreateModuleClientAsync("at3");
-            var first = await _factory.AddResourceAsync(SorgenteUtenteCkube.GARVANEX, ModuleType.AT3);
-            var second = await _factory.AddResourceAsync(SorgenteUtenteCkube.GARVANEX, ModuleType.AT3);
+            var first = await _factory.AddResourceAsync(SorgenteUtenteCkube.GARVANEX);
+            var second = await _factory.AddResourceAsync(SorgenteUtenteCkube.GARVANEX);
             var secondItem = Item(ResourceIdType.GARVANEX, second.ResourceId);
             await client.PostAsJsonAsync("/api/searchableitems", secondItem);
             await client.PostAsJsonAsync("/api/searchableitems", secondItem);
@@ -86,7 +86,7 @@ namespace It.Garvanex.Ckube.Data.Exchange.Api.ModuleItemToSearchable.Tests
         public async Task UnknownResourceGets404AndOtherModuleGets403()
         {
             var client = await _factory.CreateModuleClientAsync("at3");
-            var resource = await _factory.AddResourceAsync(SorgenteUtenteCkube.GARVANEX, ModuleType.AT3);
+            var resource = await _factory.AddResourceAsync(SorgenteUtenteCkube.GARVANEX);
 
             var unknown = Item(ResourceIdType.VOLI, resource.ResourceId);
             Assert.Equal(HttpStatusCode.NotFound, (await client.PostAsJsonAsync("/api/searchableitems", unknown)).StatusCode);

@@ -40,9 +40,9 @@ namespace It.Garvanex.Ckube.Data.Exchange.Api.ModuleItemToSearchable.Tests
         }
 
         /// <summary>
-        /// A new resource of the source, known to the module under a ResourceModuleId of its own, as other systems insert them
+        /// A new resource of the source, known to module AT3 under a ResourceModuleId of its own, as other systems insert them
         /// </summary>
-        public async Task<ResourceUnique> AddResourceAsync(SorgenteUtenteCkube sorgente, ModuleType moduleType)
+        public async Task<ResourceUnique> AddResourceAsync(SorgenteUtenteCkube sorgente)
         {
             var resource = new ResourceUnique
             {
@@ -50,7 +50,7 @@ namespace It.Garvanex.Ckube.Data.Exchange.Api.ModuleItemToSearchable.Tests
                 Sorgente = sorgente,
                 ResourceModules = new List<ResourceModule>
                 {
-                    new ResourceModule { ResourceModuleId = Random.Shared.NextInt64(1, 999_999_999_999), ModuleType = moduleType }
+                    new ResourceModule { ResourceModuleId = Random.Shared.NextInt64(1, 999_999_999_999), ModuleType = ModuleType.AT3 }
                 }
             };
             using var scope = Services.CreateScope();
