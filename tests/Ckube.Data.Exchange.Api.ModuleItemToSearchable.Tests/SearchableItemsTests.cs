@@ -49,10 +49,12 @@ namespace It.Garvanex.Ckube.Data.Exchange.Api.ModuleItemToSearchable.Tests
             Assert.Equal(SyncStatus.ADDED, (await StoredAsync(resource.Id)).SyncStatus);
 
             item.Name = "Delibera aggiornata";
+            item.Url = "https://example.org/delibere/7";
             item.Updated = new DateTime(2026, 12, 2, 10, 30, 0);
             await client.PostAsJsonAsync("/api/searchableitems", item);
             var stored = await StoredAsync(resource.Id);
-            Assert.Equal((SyncStatus.UPDATED, "Delibera aggiornata", item.Updated), (stored.SyncStatus, stored.Name, stored.Updated));
+            Assert.Equal((SyncStatus.UPDATED, "Delibera aggiornata", item.Url, item.Updated),
+                (stored.SyncStatus, stored.Name, stored.Url, stored.Updated));
 
             item.Deleted = new DateTime(2026, 12, 3);
             await client.PostAsJsonAsync("/api/searchableitems", item);
@@ -99,7 +101,10 @@ namespace It.Garvanex.Ckube.Data.Exchange.Api.ModuleItemToSearchable.Tests
         public void GetPropertiesIsJsonWithTheValues()
         {
             var item = Item(ResourceIdType.MODULE, 42);
+            item.Name = "Delibera \"n. 5\"";
             item.Arguments = "id=\"3\"";
+            item.OtherFields = "C:\\atti";
+            item.FullTextSearch = "delibera\nn. 5";
             item.Updated = new DateTime(2026, 12, 2);
 
             var json = JsonDocument.Parse(item.GetProperties()).RootElement;
@@ -107,7 +112,9 @@ namespace It.Garvanex.Ckube.Data.Exchange.Api.ModuleItemToSearchable.Tests
             Assert.Equal(2, json.GetProperty("ResourceIdType").GetInt32());
             Assert.Equal(42, json.GetProperty("ResourceId").GetDecimal());
             Assert.Equal(1, json.GetProperty("ContentType").GetInt32());
-            Assert.Equal("id=\"3\"", json.GetProperty("Arguments").GetString());
+            Assert.Equal((item.Name, item.Arguments, item.OtherFields, item.FullTextSearch),
+                (json.GetProperty("Name").GetString(), json.GetProperty("Arguments").GetString(),
+                 json.GetProperty("OtherFields").GetString(), json.GetProperty("FullTextSearch").GetString()));
             Assert.Equal(item.Updated, json.GetProperty("Updated").GetDateTime());
             Assert.Equal(JsonValueKind.Null, json.GetProperty("Deleted").ValueKind);
         }

@@ -168,6 +168,7 @@ namespace It.Garvanex.Ckube.Data.Exchange.Dao.Services
             dbitem.ModuleType = item.ModuleType;
             dbitem.ContentType = item.ContentType;
             dbitem.Name = item.Name;
+            dbitem.Url = item.Url;
             dbitem.Arguments = item.Arguments;
             dbitem.OtherFields = item.OtherFields;
             dbitem.FullTextSearch = item.FullTextSearch;

@@ -21,10 +21,10 @@ namespace it.garvanex.data.exchange.commons.Beans
             baseProperties = baseProperties.Substring(0, baseProperties.Length - 3);
             StringBuilder wSb = new StringBuilder(baseProperties);
             wSb.Append(", ");
-            wSb.Append("\"Name\": \"" + Name + "\", ");
+            wSb.Append("\"Name\": \"" + HttpUtility.JavaScriptStringEncode(Name) + "\", ");
             wSb.Append("\"Arguments\": \"" + HttpUtility.JavaScriptStringEncode(Arguments) + "\", ");
-            wSb.Append("\"OtherFields\": \"" + OtherFields + "\", ");
-            wSb.Append("\"FullTextSearch\": \"" + FullTextSearch + "\", ");
+            wSb.Append("\"OtherFields\": \"" + HttpUtility.JavaScriptStringEncode(OtherFields) + "\", ");
+            wSb.Append("\"FullTextSearch\": \"" + HttpUtility.JavaScriptStringEncode(FullTextSearch) + "\", ");
             wSb.Append("\"Content\": \"" + Content.ToString("O") + "\", ");
             wSb.Append("\"Updated\": " + (Updated == null ? "null": "\"" + Updated.Value.ToString("O") + "\"") + ", ");
             wSb.Append("\"Deleted\": " + (Deleted == null ? "null" : "\"" + Deleted.Value.ToString("O") + "\"") + " ");
