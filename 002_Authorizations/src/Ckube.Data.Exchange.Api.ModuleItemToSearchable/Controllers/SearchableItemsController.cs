@@ -38,7 +38,7 @@ namespace It.Garvanex.Ckube.Data.Exchange.Api.ModuleItemToSearchable.Controllers
                 return Forbid();
             }
 
-            var dbitem = await _helper.GetByModuleIdentiifer(item);
+            var dbitem = await _helper.GetByModuleIdentifier(item);
             if (dbitem == null)
             {
                 dbitem = await _helper.Add(item);

@@ -24,7 +24,7 @@ namespace It.Garvanex.Ckube.Data.Exchange.Dao.Services
             _logger = logger;
         }
 
-        public async Task<SearchableItem> GetByModuleIdentiifer(IModuleItemIdentificable item)
+        public async Task<SearchableItem> GetByModuleIdentifier(IModuleItemIdentificable item)
         {
             SearchableItem result = null;
 
