@@ -107,8 +107,7 @@ namespace It.Garvanex.Ckube.Data.Exchange.Dao.Services
                 return null;
             }
 
-            var newItem = new SearchableItem();
-            newItem = Compile(newItem, item);
+            var newItem = Compile(new SearchableItem(), item);
 
             newItem.ResourceUniqueId = ru.Id;
             newItem.SyncStatus = it.garvanex.data.exchange.commons.SyncStatus.ADDED;
