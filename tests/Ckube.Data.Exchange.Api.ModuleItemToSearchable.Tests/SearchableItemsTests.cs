@@ -109,9 +109,9 @@ namespace It.Garvanex.Ckube.Data.Exchange.Api.ModuleItemToSearchable.Tests
 
             var json = JsonDocument.Parse(item.GetProperties()).RootElement;
 
-            Assert.Equal(2, json.GetProperty("ResourceIdType").GetInt32());
+            Assert.Equal((int)ResourceIdType.MODULE, json.GetProperty("ResourceIdType").GetInt32());
             Assert.Equal(42, json.GetProperty("ResourceId").GetDecimal());
-            Assert.Equal(1, json.GetProperty("ContentType").GetInt32());
+            Assert.Equal((int)ContentModuleType.NODE, json.GetProperty("ContentType").GetInt32());
             Assert.Equal((item.Name, item.Arguments, item.OtherFields, item.FullTextSearch),
                 (json.GetProperty("Name").GetString(), json.GetProperty("Arguments").GetString(),
                  json.GetProperty("OtherFields").GetString(), json.GetProperty("FullTextSearch").GetString()));
